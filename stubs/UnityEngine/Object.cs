@@ -56,7 +56,7 @@ namespace UnityEngine {
 		static void CopyFields (Object from, Object to, Dictionary<Object, Object> map) {
 			for (Type t = from.GetType (); t != typeof (Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if ((f.Attributes & (FieldAttributes.NotSerialized | FieldAttributes.InitOnly)) != 0) {
+					if (f.IsInitOnly || f.IsDefined (typeof (NonSerializedAttribute), false)) {
 						continue;
 					}
 					object value = f.GetValue (from);
