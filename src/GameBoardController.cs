@@ -183,8 +183,8 @@ public class GameBoardController : MonoBehaviour {
                 }
             }
             // Releasing on the same piece, or on an edge with no neighbour found, cancels the
-            // selection. In the no-neighbour case swapPiece2 stays null, so no swap happens.
-            if (swapPiece1 == swapPiece2)
+            // selection.
+            if (swapPiece1 == swapPiece2 || swapPiece2 == null)
             {
                 swapPiece1 = null;
                 swapPiece2 = null;
