@@ -28,10 +28,11 @@ public class GameBoardPiece : MonoBehaviour {
 	void Update () {
 
 		// A piece away from its slot moves there at a steady speed.
-		if (transform.localPosition != Slot ()) {
+		Vector3 slot = Slot ();
+		if (transform.localPosition != slot) {
 			if (!allMovingPieces.Contains (this))
 				allMovingPieces.Add (this);
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, Slot (), speed * Time.deltaTime);
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, slot, speed * Time.deltaTime);
 		}
 	}
 
