@@ -133,17 +133,18 @@ namespace UnityEngine {
 		public static string Picture () {
 			StringBuilder s = new StringBuilder ();
 			SpriteRenderer[] sprites = Object.FindObjectsOfType<SpriteRenderer> ().Where (r => r.enabled).ToArray ();
+			Bounds[] bounds = sprites.Select (r => r.bounds).ToArray ();
 			for (int y = Screen.height - 1; y >= 0; y--) {
 				for (int x = 0; x < Screen.width; x++) {
-					SpriteRenderer top = null;
-					foreach (SpriteRenderer r in sprites) {
-						Bounds b = r.bounds;
-						if (b.Contains (new Vector3 (x + 0.5f, y + 0.5f, b.center.z)) && (top == null || b.center.z <= top.transform.position.z)) {
-							top = r;
+					int top = -1;
+					for (int i = 0; i < sprites.Length; i++) {
+						Bounds b = bounds [i];
+						if (b.Contains (new Vector3 (x + 0.5f, y + 0.5f, b.center.z)) && (top < 0 || b.center.z <= bounds [top].center.z)) {
+							top = i;
 						}
 					}
-					Animator animator = top?.GetComponent<Animator> ();
-					char c = top == null ? '.' : Letter (top.color);
+					Animator animator = top < 0 ? null : sprites [top].GetComponent<Animator> ();
+					char c = top < 0 ? '.' : Letter (sprites [top].color);
 					s.Append (animator != null && animator.triggers.Count > animator.shown ? char.ToLower (c) : c);
 				}
 				s.AppendLine ();
