@@ -158,7 +158,9 @@ public class GameBoardController : MonoBehaviour {
             }
         }
 
-        if (Input.GetMouseButtonUp(0) && swapPiece1 != null)
+        // A release while pieces move follows no press that was taken, so the swap under way
+        // keeps its pieces.
+        if (Input.GetMouseButtonUp(0) && swapPiece1 != null && GameBoardPiece.allMovingPieces.Count==0)
         {
             Vector3 swapPiece2Spot = theCam.ScreenToWorldPoint(Input.mousePosition) - swapPiece1.GetComponent<SpriteRenderer>().bounds.center;
             swapPiece2Spot.z = 0;
@@ -543,9 +545,9 @@ public class GameBoardController : MonoBehaviour {
 
         for (int i = len - 1; i > 0; i--)
         {
-            // Each slot is swapped with a slot at a lower index. The array keeps the same values
-            // and only their order changes.
-            int j = Random.Range(0, i);
+            // Each slot is swapped with a slot at the same or a lower index. The array keeps the
+            // same values and only their order changes.
+            int j = Random.Range(0, i + 1);
 
             // Swap 
             float temp = array[i];

@@ -91,13 +91,14 @@ public class MainMenuSceneryBlocks : MonoBehaviour {
 			t.GetComponent<SpriteRenderer>().enabled = true;
 			t.GetComponent<SpriteRenderer>().color = colors [(a+scramble) % colors.Length];
 
+			bool dead = false;
 			foreach (Bounds b in deadBounds) {
-				// Blocks inside a dead zone are removed, and about one in ten others at random to
-				// leave gaps.
-				if (b.Contains(t.position) || Random.Range(0,100) <= 10) {
-					Destroy (t.gameObject);
-					break;
-				}
+				dead |= b.Contains(t.position);
+			}
+			// Blocks inside a dead zone are removed, and about one in ten others at random to
+			// leave gaps.
+			if (dead || Random.Range(0,100) <= 10) {
+				Destroy (t.gameObject);
 			}
 		}
 	}

@@ -111,6 +111,9 @@ public class GameTests {
 		List<GameBoardPiece> before = GameBoardPiece.allPieces.ToList ();
 
 		Host.Drag (4, 0, 3, 0);
+		// A press and release while the pieces still move swaps nothing more.
+		Vector3 moving = corner.transform.position;
+		Player.Drag (moving.x, moving.y, moving.x, moving.y + 4);
 		Player.Wait (0.5f);
 		Assert.Equal (1, Host.Count ("sound: wrong"));
 		Assert.Equal ((4, 0), (corner.x, corner.y));
