@@ -1102,7 +1102,7 @@ public class GameBoardController : MonoBehaviour {
         // Keeping world position while parenting under the canvas puts the label over the combo.
         // Scale and z are reset afterwards so it sits flat in the canvas.
         pointText.transform.SetParent(theCanvas.transform, true);
-        pointText.transform.localScale = new Vector3(1, 1, 1);
+        pointText.transform.localScale = Vector3.one;
         Vector3 tempPoint = pointText.transform.localPosition;
         tempPoint.z = 0;
         pointText.transform.localPosition = tempPoint;

@@ -57,7 +57,7 @@ public class MainMenuSceneryBlocks : MonoBehaviour {
 				go.transform.parent = transform;
 
 				go.transform.localPosition = new Vector3 (a * pieceSize, c * pieceSize, 0);
-				go.transform.localScale = new Vector3 (1, 1, 1);
+				go.transform.localScale = Vector3.one;
 			}
 		}
 
