@@ -376,7 +376,6 @@ public class GameBoardController : MonoBehaviour {
                     if (!combo.Contains(theGrid[x, y]))
                         combo.Add(theGrid[x, y]);
                     if (!combo.Contains(theGrid[x,y+1]))
-                    
                         combo.Add(theGrid[x,y+1]);
                 }
                 else
@@ -541,9 +540,7 @@ public class GameBoardController : MonoBehaviour {
     public void ShuffleArray(float[] array)
     {
 
-        int len = array.Length;
-
-        for (int i = len - 1; i > 0; i--)
+        for (int i = array.Length - 1; i > 0; i--)
         {
             // Each slot is swapped with a slot at the same or a lower index. The array keeps the
             // same values and only their order changes.
